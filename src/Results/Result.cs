@@ -5,8 +5,6 @@ namespace EvnoLia.Results
         public bool IsSuccess { get; protected set; }
         public string Error { get; protected set; }
 
-        public static Result Ok() => new Result { IsSuccess = true };
-        public static Result Fail(string error) => new Result { Error = error };
         public static Result<T> Ok<T>(T value) => new Result<T> { IsSuccess = true, Value = value };
         public static Result<T> Fail<T>(string error) => new Result<T> { Error = error };
     }

@@ -14,7 +14,6 @@ namespace EvnoLia.RealTimeSupport.BackEnd
 {
     public class SupportHub : Hub
     {
-        // By connection id: the installation of installations and of joined receivers alike.
         private static readonly ConcurrentDictionary<string, string> InstallationOf = new();
         private static readonly ConcurrentDictionary<string, ReceiverMeta> Receivers = new();
         private static readonly ConcurrentDictionary<string, object> Settings = new();
@@ -38,7 +37,7 @@ namespace EvnoLia.RealTimeSupport.BackEnd
         public Task SettingsApplied(object settings) => HandOn("SettingsApplied", settings);
         public Task UpdateActionStatus(object actionStatus) => HandOn("UpdateActionStatusRequested", actionStatus);
         public void StoreSettings(object settingsDict) => Settings[Installation] = settingsDict;
-        public IEnumerable<Announcement> GetActiveAnnouncements() => Announcements.ToList();
+        public IEnumerable<Announcement> GetActiveAnnouncements() => Announcements;
 
         public async Task JoinInstallation(string installationId, ReceiverMeta meta)
         {
@@ -46,6 +45,16 @@ namespace EvnoLia.RealTimeSupport.BackEnd
             Receivers[Context.ConnectionId] = meta;
             await Groups.AddToGroupAsync(Context.ConnectionId, installationId);
             await Clients.Client(installationId).SendAsync("ReceiverJoined", meta);
+        }
+
+        public Task Send(string method, object[] args) => Clients.Client(Installation).SendCoreAsync(method, args);
+        public Task<object> Invoke(string method, object[] args) => Clients.Client(Installation).InvokeCoreAsync<object>(method, args, default);
+        public object GetStoredSettings() => Settings[Installation];
+
+        public Task PostAnnouncement(Announcement announcement)
+        {
+            Announcements.Enqueue(announcement);
+            return Clients.All.SendAsync("AnnouncementsChanged");
         }
 
         public override Task OnDisconnectedAsync(Exception exception) => Receivers.TryRemove(Context.ConnectionId, out var meta)
