@@ -29,7 +29,7 @@ namespace EvnoLia.RealTimeSupport.Client.SignalR.Delegates
     /// <summary>
     /// Returning a result makes unshipping a request-reply call, unlike shipping.
     /// </summary>
-    public delegate Task<UnshipResult>UnshipOrderByIdRequestedHandler(UnshipOrderById unshipOrder, ReceiverMeta receiverMeta, ExternalUser externalUser);
+    public delegate Task<UnshipResult> UnshipOrderByIdRequestedHandler(UnshipOrderById unshipOrder, ReceiverMeta receiverMeta, ExternalUser externalUser);
     public delegate Task RequestedFilesReceivedHandler(RequestedFiles files);
     public delegate Task ShipSucceededHandler(ShipSuccess ship);
     public delegate Task ShipFailedHandler(ShipFailure ship);
